@@ -33,7 +33,7 @@ namespace RR_Timers
 
         void OnDisable()
         {
-            timers = null;
+            timers.Clear();
         }
 
         /// <summary>

@@ -140,5 +140,20 @@ namespace RR_Timers.Tests
             Assert.Equal(new[] { 3 }, fired);
             timer.Stop();
         }
+
+        [Fact]
+        public void DestroyedTickerDropsItsTimersAndANewTickerTakesOver()
+        {
+            int oldCount = 0;
+            RRTimerTicker oldTicker = RRTimerTicker.Instance;
+            new RRTimer(1f, () => oldCount++);
+            UnityEngine.Object.Destroy(oldTicker.gameObject);
+
+            new RRTimer(1f, () => fired.Add(frame));
+            Assert.NotSame(oldTicker, RRTimerTicker.Instance);
+            RunFrames(3);
+            Assert.Equal(0, oldCount);
+            Assert.Equal(new[] { 3 }, fired);
+        }
     }
 }
